@@ -1,0 +1,7 @@
+#!/bin/bash
+# Builds the program and its tests, then runs the tests under Xvfb with xunit's console runner.
+set -e
+cd "$(dirname "$0")/.."
+dotnet build tests/IMCS.Tests -nologo -v q
+runner="$(dotnet nuget locals global-packages -l | sed 's/^[^:]*: //')/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+xvfb-run -a mono "$runner" tests/IMCS.Tests/bin/Debug/net48/IMCS.Tests.dll
