@@ -1,7 +1,9 @@
 using System;
 using System.ComponentModel;
+using System.Drawing;
 using System.IO.Ports;
 using System.Windows.Forms;
+using IMCS.My.Resources;
 
 namespace IMCS
 {
@@ -135,9 +137,19 @@ namespace IMCS
 		internal SerialPort SerialPort;
 		internal Timer Timer_ReadStatus;
 
+		private readonly Modbus Modbus;
+
 		public Form_Main()
 		{
 			InitializeComponent();
+			Modbus = new Modbus(SerialPort);
+			ToolStripStatusLabel_CommsSetting.Text = string.Join(",", SerialPort.PortName, SerialPort.BaudRate, SerialPort.DataBits, SerialPort.Parity, SerialPort.StopBits);
+			ToolStripMenuItem_Comms.Click += ToolStripMenuItem_Comms_Click;
+			ToolStripButton_Comms.Click += ToolStripMenuItem_Comms_Click;
+			ToolStripMenuItem_Online.Click += ToolStripMenuItem_Online_Click;
+			ToolStripButton_Offline.Click += ToolStripMenuItem_Online_Click;
+			ToolStripMenuItem_Offline.Click += ToolStripMenuItem_Offline_Click;
+			ToolStripButton_Online.Click += ToolStripMenuItem_Offline_Click;
 		}
 
 		protected override void Dispose(bool disposing)
@@ -147,6 +159,59 @@ namespace IMCS
 				components.Dispose();
 			}
 			base.Dispose(disposing);
+		}
+
+		private void ToolStripMenuItem_Comms_Click(object sender, EventArgs e)
+		{
+			using (Form_Comms form = new Form_Comms(ToolStripStatusLabel_CommsSetting.Text))
+			{
+				if (form.ShowDialog(this) == DialogResult.OK)
+				{
+					ToolStripStatusLabel_CommsSetting.Text = form.Setting;
+				}
+			}
+		}
+
+		private void ToolStripMenuItem_Online_Click(object sender, EventArgs e)
+		{
+			if (SerialPort.IsOpen)
+			{
+				return;
+			}
+			try
+			{
+				string[] setting = ToolStripStatusLabel_CommsSetting.Text.Split(',');
+				SerialPort.PortName = setting[0];
+				SerialPort.BaudRate = int.Parse(setting[1]);
+				SerialPort.DataBits = int.Parse(setting[2]);
+				SerialPort.Parity = (Parity)Enum.Parse(typeof(Parity), setting[3]);
+				SerialPort.StopBits = (StopBits)Enum.Parse(typeof(StopBits), setting[4]);
+				SerialPort.Open();
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			ShowOnline();
+		}
+
+		private void ToolStripMenuItem_Offline_Click(object sender, EventArgs e)
+		{
+			SerialPort.Close();
+			ShowOnline();
+		}
+
+		private void ShowOnline()
+		{
+			bool online = SerialPort.IsOpen;
+			ToolStripMenuItem_Online.Checked = online;
+			ToolStripMenuItem_Offline.Checked = !online;
+			ToolStripButton_Online.Visible = online;
+			ToolStripButton_Offline.Visible = !online;
+			ToolStripButton_SelectStatusItem.Enabled = online;
+			ToolStripStatusLabel_OnOffLineImage.Text = online ? "【Online】" : "【Offline】";
+			ToolStripStatusLabel_OnOffLineImage.BackColor = online ? Color.Green : Color.Red;
+			ToolStripStatusLabel_OnOffLineImage.Image = online ? Resources.Online : Resources.Offline;
 		}
 	}
 }
