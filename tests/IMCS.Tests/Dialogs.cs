@@ -48,5 +48,33 @@ namespace IMCS
 			form.ToolStripMenuItem_Online.PerformClick();
 			return form;
 		}
+
+		/// <summary>Online, with the stand-in's inverters 1 and 2 found.</summary>
+		public static Form_Main Found()
+		{
+			Form_Main form = Online();
+			Answer(form.ToolStripButton_AddDrive.PerformClick, Enter("1-2"));
+			return form;
+		}
+
+		public static Action<Form> Enter(string text) => dialog =>
+		{
+			((Form_Input)dialog).TextBox_Value.Text = text;
+			((Form_Input)dialog).Button_OK.PerformClick();
+		};
+
+		/// <summary>Selects the group node of the drive, as a click in the tree does.</summary>
+		public static void Select(Form_Main form, int drive, string group = "P0 Basic Function Group")
+		{
+			TreeNode node = form.TreeView_DriveList.Nodes[0].Nodes[drive.ToString()];
+			form.TreeView_DriveList.SelectedNode = group == null ? node : node.Nodes[group];
+		}
+
+		/// <summary>The listed row of the parameter: code, description, current, default, range.</summary>
+		public static string[] Row(Form_Main form, string code)
+		{
+			ListViewItem item = form.ListView_Parameters.Items.Cast<ListViewItem>().FirstOrDefault(i => i.Text == code);
+			return item?.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray();
+		}
 	}
 }

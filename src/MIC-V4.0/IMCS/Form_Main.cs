@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO.Ports;
+using System.Linq;
 using System.Windows.Forms;
 using IMCS.My.Resources;
 
@@ -138,6 +140,10 @@ namespace IMCS
 		internal Timer Timer_ReadStatus;
 
 		private readonly Modbus Modbus;
+		/// <summary>The values each listed drive holds, by code; a parameter not held is at its default.</summary>
+		private readonly Dictionary<int, Dictionary<string, int>> Drives = new Dictionary<int, Dictionary<string, int>>();
+		private int CurrentDrive;
+		private string CurrentGroup;
 
 		public Form_Main()
 		{
@@ -150,6 +156,17 @@ namespace IMCS
 			ToolStripButton_Offline.Click += ToolStripMenuItem_Online_Click;
 			ToolStripMenuItem_Offline.Click += ToolStripMenuItem_Offline_Click;
 			ToolStripButton_Online.Click += ToolStripMenuItem_Offline_Click;
+			ToolStripMenuItem_AddDrive.Click += ToolStripMenuItem_AddDrive_Click;
+			ToolStripButton_AddDrive.Click += ToolStripMenuItem_AddDrive_Click;
+			ToolStripMenuItem_RemoveDrive.Click += ToolStripMenuItem_RemoveDrive_Click;
+			ToolStripButton_RemoveDrive.Click += ToolStripMenuItem_RemoveDrive_Click;
+			TreeView_DriveList.AfterSelect += TreeView_DriveList_AfterSelect;
+			ToolStripMenuItem_Edit.Click += ToolStripMenuItem_Edit_Click;
+			ListView_Parameters.DoubleClick += ToolStripMenuItem_Edit_Click;
+			ToolStripMenuItem_Refresh.Click += (sender, e) => ListGroup(true);
+			ToolStripMenuItem_ShowDifferent.CheckedChanged += (sender, e) => ListGroup(false);
+			AddDrive(0);
+			ShowCurrentDrive();
 		}
 
 		protected override void Dispose(bool disposing)
@@ -212,6 +229,184 @@ namespace IMCS
 			ToolStripStatusLabel_OnOffLineImage.Text = online ? "【Online】" : "【Offline】";
 			ToolStripStatusLabel_OnOffLineImage.BackColor = online ? Color.Green : Color.Red;
 			ToolStripStatusLabel_OnOffLineImage.Image = online ? Resources.Online : Resources.Offline;
+			ShowCurrentDrive();
+		}
+
+		private void Message(string text)
+		{
+			MessageBox.Show(this, text, Text);
+		}
+
+		private void ToolStripMenuItem_AddDrive_Click(object sender, EventArgs e)
+		{
+			if (!SerialPort.IsOpen)
+			{
+				Message("Please go online first.");
+				return;
+			}
+			string range = Form_Input.Ask(this, "Search Connected Inverter", "Addresses to search, first-last (1 to 247):", "1-10");
+			if (range == null)
+			{
+				return;
+			}
+			string[] ends = range.Split('-');
+			if (ends.Length != 2 || !int.TryParse(ends[0], out int first) || !int.TryParse(ends[1], out int last) || first < 1 || last > 247 || first > last)
+			{
+				Message("Enter the first and last address, 1 to 247, as first-last.");
+				return;
+			}
+			int found = 0;
+			for (int address = first; address <= last; address++)
+			{
+				try
+				{
+					if (!Drives.ContainsKey(address))
+					{
+						Modbus.Read(address, 0x3000, 1);
+						AddDrive(address);
+						found++;
+					}
+				}
+				catch (Exception)
+				{
+				}
+			}
+			Message($"{found} inverter(s) found.");
+		}
+
+		private void AddDrive(int address)
+		{
+			Drives[address] = new Dictionary<string, int>();
+			TreeNode node = TreeView_DriveList.Nodes[0].Nodes.Add(address.ToString(), $"[{address:000}]Inverter{address}");
+			foreach (string group in Parameter.Table.Where(p => p.Code.Contains("-")).Select(p => p.Group).Distinct())
+			{
+				node.Nodes.Add(group, group, 0, 1);
+			}
+			if (address != 0)
+			{
+				ComboBox_ControlDriveAddress.Items.Add($"【{address:000}】Inverter{address}");
+				ComboBox_MonitorDrive1.Items.Add($"【{address:000}】Inverter{address}");
+			}
+			TreeView_DriveList.Nodes[0].Text = $"Connected Inverter【{Drives.Count - 1}】";
+			TreeView_DriveList.Nodes[0].Expand();
+		}
+
+		private void ToolStripMenuItem_RemoveDrive_Click(object sender, EventArgs e)
+		{
+			ComboBox_ControlDriveAddress.Items.Remove($"【{CurrentDrive:000}】Inverter{CurrentDrive}");
+			ComboBox_MonitorDrive1.Items.Remove($"【{CurrentDrive:000}】Inverter{CurrentDrive}");
+			TreeView_DriveList.Nodes[0].Nodes.RemoveByKey(CurrentDrive.ToString());
+			Drives.Remove(CurrentDrive);
+			TreeView_DriveList.Nodes[0].Text = $"Connected Inverter【{Drives.Count - 1}】";
+			CurrentDrive = 0;
+			CurrentGroup = null;
+			ShowCurrentDrive();
+			ListGroup(false);
+		}
+
+		private void TreeView_DriveList_AfterSelect(object sender, TreeViewEventArgs e)
+		{
+			if (e.Node.Level > 0)
+			{
+				CurrentDrive = int.Parse((e.Node.Level == 1 ? e.Node : e.Node.Parent).Name);
+				CurrentGroup = e.Node.Level == 2 ? e.Node.Name : null;
+				ShowCurrentDrive();
+				ListGroup(true);
+			}
+		}
+
+		private void ShowCurrentDrive()
+		{
+			string name = $"[{CurrentDrive:000}]Inverter{CurrentDrive}";
+			ListView_CurrentDrive.Items[0].Text = name + (SerialPort.IsOpen && CurrentDrive != 0 ? ":Connected" : ":Disconnected");
+			ToolStripStatusLabel_CurrentDrive.Text = "Current Inverter: " + name;
+			ToolStripButton_RemoveDrive.Enabled = CurrentDrive != 0;
+			ToolStripMenuItem_RemoveDrive.Enabled = CurrentDrive != 0;
+		}
+
+		private int Value(Parameter parameter)
+		{
+			return Drives[CurrentDrive].TryGetValue(parameter.Code, out int value) ? value : parameter.Default;
+		}
+
+		/// <summary>Lists the current group with the current drive's values, read from it first when asked and it can be.</summary>
+		private void ListGroup(bool read)
+		{
+			List<Parameter> parameters = Parameter.Table.Where(p => p.Group == CurrentGroup).ToList();
+			if (read && SerialPort.IsOpen && CurrentDrive != 0)
+			{
+				try
+				{
+					ReadValues(parameters);
+				}
+				catch (Exception ex)
+				{
+					Message(ex.Message);
+				}
+			}
+			ListView_Parameters.Items.Clear();
+			foreach (Parameter parameter in parameters.Where(p => !ToolStripMenuItem_ShowDifferent.Checked || Value(p) != p.Default))
+			{
+				ListView_Parameters.Items.Add(new ListViewItem(new[] { parameter.Code, parameter.Description, parameter.Format(Value(parameter)), parameter.Format(parameter.Default), parameter.Range }) { StateImageIndex = parameter.Attribute, Tag = parameter });
+			}
+		}
+
+		/// <summary>Reads the parameters' values from the current drive, at most 12 registers a request.</summary>
+		private void ReadValues(List<Parameter> parameters)
+		{
+			for (int i = 0; i < parameters.Count; )
+			{
+				int first = parameters[i].Address;
+				List<Parameter> block = parameters.Skip(i).TakeWhile(p => p.Address >= first && p.Address - first < 12).ToList();
+				int[] values;
+				try
+				{
+					values = Modbus.Read(CurrentDrive, first, block.Last().Address - first + 1);
+				}
+				catch (Exception ex)
+				{
+					throw new Exception($"{parameters[i].Code}: {ex.Message}");
+				}
+				foreach (Parameter parameter in block)
+				{
+					Drives[CurrentDrive][parameter.Code] = values[parameter.Address - first];
+				}
+				i += block.Count;
+			}
+		}
+
+		private void ToolStripMenuItem_Edit_Click(object sender, EventArgs e)
+		{
+			if (ListView_Parameters.SelectedItems.Count == 0)
+			{
+				return;
+			}
+			Parameter parameter = (Parameter)ListView_Parameters.SelectedItems[0].Tag;
+			if (parameter.Attribute == Parameter.ReadOnly)
+			{
+				Message(parameter.Code + " is read-only.");
+				return;
+			}
+			string text = Form_Input.Ask(this, "Edit Parameter Value", $"{parameter.Code} {parameter.Description}\r\nSetting range: {parameter.Range}", parameter.Format(Value(parameter)));
+			if (text == null)
+			{
+				return;
+			}
+			try
+			{
+				int value = parameter.Parse(text);
+				if (CurrentDrive != 0)
+				{
+					Modbus.Write(CurrentDrive, parameter.Address, value);
+				}
+				Drives[CurrentDrive][parameter.Code] = value;
+			}
+			catch (Exception ex)
+			{
+				Message(ex.Message);
+				return;
+			}
+			ListGroup(false);
 		}
 	}
 }
