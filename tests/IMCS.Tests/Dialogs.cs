@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -15,15 +16,17 @@ namespace IMCS
 		public static List<string> Answer(Action action, params Action<Form>[] answers)
 		{
 			var seen = new List<string>();
+			var answered = new HashSet<Form>();
 			var timer = new Timer { Interval = 50 };
 			timer.Tick += (sender, e) =>
 			{
-				Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => !(f is Form_Main) && f.Visible);
+				Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => !(f is Form_Main) && f.Visible && answered.Add(f));
 				if (dialog != null)
 				{
 					FieldInfo message = dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
 					seen.Add(message != null ? (string)message.GetValue(dialog) : dialog.Text);
-					(seen.Count <= answers.Length ? answers[seen.Count - 1] : Close)(dialog);
+					Action<Form> answer = seen.Count <= answers.Length ? answers[seen.Count - 1] : Close;
+					dialog.BeginInvoke(new Action(() => answer(dialog)));
 				}
 			};
 			timer.Start();
@@ -39,6 +42,11 @@ namespace IMCS
 		}
 
 		public static void Close(Form dialog) => dialog.Close();
+
+		/// <summary>The dialog's default button: Open or Save on a file dialog, Yes on its question.</summary>
+		public static void Accept(Form dialog) => ((Button)dialog.AcceptButton).PerformClick();
+
+		public static string NewFile() => Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".KE300");
 
 		public static Form_Main Online()
 		{

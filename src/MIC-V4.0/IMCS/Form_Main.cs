@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Windows.Forms;
@@ -165,6 +166,12 @@ namespace IMCS
 			ListView_Parameters.DoubleClick += ToolStripMenuItem_Edit_Click;
 			ToolStripMenuItem_Refresh.Click += (sender, e) => ListGroup(true);
 			ToolStripMenuItem_ShowDifferent.CheckedChanged += (sender, e) => ListGroup(false);
+			ToolStripMenuItem_Open.Click += ToolStripMenuItem_Open_Click;
+			ToolStripButton_Open.Click += ToolStripMenuItem_Open_Click;
+			ToolStripMenuItem_Upload.Click += ToolStripMenuItem_Upload_Click;
+			ToolStripButton_Upload.Click += ToolStripMenuItem_Upload_Click;
+			ToolStripMenuItem_Download.Click += ToolStripMenuItem_Download_Click;
+			ToolStripButton_Download.Click += ToolStripMenuItem_Download_Click;
 			AddDrive(0);
 			ShowCurrentDrive();
 		}
@@ -278,7 +285,7 @@ namespace IMCS
 		{
 			Drives[address] = new Dictionary<string, int>();
 			TreeNode node = TreeView_DriveList.Nodes[0].Nodes.Add(address.ToString(), $"[{address:000}]Inverter{address}");
-			foreach (string group in Parameter.Table.Where(p => p.Code.Contains("-")).Select(p => p.Group).Distinct())
+			foreach (string group in Parameter.FunctionCodes.Select(p => p.Group).Distinct())
 			{
 				node.Nodes.Add(group, group, 0, 1);
 			}
@@ -407,6 +414,84 @@ namespace IMCS
 				return;
 			}
 			ListGroup(false);
+		}
+
+		private bool FoundOnline()
+		{
+			if (!SerialPort.IsOpen || CurrentDrive == 0)
+			{
+				Message("Please go online and select a found inverter first.");
+			}
+			return SerialPort.IsOpen && CurrentDrive != 0;
+		}
+
+		/// <summary>A .KE300 file: one line a parameter, "code,raw value".</summary>
+		private void ToolStripMenuItem_Upload_Click(object sender, EventArgs e)
+		{
+			if (!FoundOnline())
+			{
+				return;
+			}
+			try
+			{
+				ReadValues(Parameter.FunctionCodes.ToList());
+			}
+			catch (Exception ex)
+			{
+				Message(ex.Message);
+				return;
+			}
+			ListGroup(false);
+			if (SaveFileDialog.ShowDialog(this) == DialogResult.OK)
+			{
+				File.WriteAllLines(SaveFileDialog.FileName, Parameter.FunctionCodes.Select(p => p.Code + "," + Value(p)));
+			}
+		}
+
+		private void ToolStripMenuItem_Open_Click(object sender, EventArgs e)
+		{
+			if (OpenFileDialog.ShowDialog(this) != DialogResult.OK)
+			{
+				return;
+			}
+			Dictionary<string, int> values = new Dictionary<string, int>();
+			try
+			{
+				foreach (string line in File.ReadAllLines(OpenFileDialog.FileName))
+				{
+					string[] fields = line.Split(',');
+					values[Parameter.FunctionCodes.Single(p => p.Code == fields[0]).Code] = ushort.Parse(fields[1]);
+				}
+			}
+			catch (Exception)
+			{
+				Message(OpenFileDialog.FileName + " is not a KE300 parameter file.");
+				return;
+			}
+			Drives[CurrentDrive] = values;
+			ListGroup(false);
+		}
+
+		private void ToolStripMenuItem_Download_Click(object sender, EventArgs e)
+		{
+			if (!FoundOnline())
+			{
+				return;
+			}
+			List<string> failed = new List<string>();
+			List<Parameter> parameters = Parameter.FunctionCodes.Where(p => p.Attribute != Parameter.ReadOnly).ToList();
+			foreach (Parameter parameter in parameters)
+			{
+				try
+				{
+					Modbus.Write(CurrentDrive, parameter.Address, Value(parameter));
+				}
+				catch (Exception)
+				{
+					failed.Add(parameter.Code);
+				}
+			}
+			Message($"{parameters.Count - failed.Count} parameter(s) written." + (failed.Count > 0 ? " Not written: " + string.Join(", ", failed) : ""));
 		}
 	}
 }

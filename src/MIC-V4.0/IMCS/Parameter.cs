@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 
 namespace IMCS
 {
@@ -12,6 +13,8 @@ namespace IMCS
 		public const int ReadOnly = 4;
 
 		public static readonly List<Parameter> Table = Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ParameterTable.txt"));
+
+		public static IEnumerable<Parameter> FunctionCodes => Table.Where(p => p.Code.Contains("-"));
 
 		public string Group, Code, Description, Range;
 		public int Default, Attribute, Decimals;
