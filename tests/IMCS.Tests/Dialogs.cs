@@ -46,6 +46,15 @@ namespace IMCS
 		/// <summary>The dialog's default button: Open or Save on a file dialog, Yes on its question.</summary>
 		public static void Accept(Form dialog) => ((Button)dialog.AcceptButton).PerformClick();
 
+		/// <summary>Lets the program's timers run for a while.</summary>
+		public static void Wait(int milliseconds)
+		{
+			for (DateTime end = DateTime.Now.AddMilliseconds(milliseconds); DateTime.Now < end; System.Threading.Thread.Sleep(10))
+			{
+				Application.DoEvents();
+			}
+		}
+
 		public static string NewFile() => Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".KE300");
 
 		public static Form_Main Online()

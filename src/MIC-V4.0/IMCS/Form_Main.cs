@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Configuration;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.IO.Ports;
@@ -172,6 +174,29 @@ namespace IMCS
 			ToolStripButton_Upload.Click += ToolStripMenuItem_Upload_Click;
 			ToolStripMenuItem_Download.Click += ToolStripMenuItem_Download_Click;
 			ToolStripButton_Download.Click += ToolStripMenuItem_Download_Click;
+			ToolStripMenuItem_MonitorPara.Click += ToolStripMenuItem_MonitorPara_Click;
+			ToolStripButton_SelectStatusItem.Click += ToolStripMenuItem_MonitorPara_Click;
+			ToolStripMenuItem_AddStatusItem.Click += ToolStripMenuItem_MonitorPara_Click;
+			ToolStripMenuItem_DeleteStatusItem.Click += ToolStripMenuItem_DeleteStatusItem_Click;
+			ToolStripMenuItem_SetFlashSpeed.Click += ToolStripMenuItem_SetFlashSpeed_Click;
+			ComboBox_MonitorDrive1.SelectedIndexChanged += (sender, e) => UpdateTimer();
+			Timer_ReadStatus.Tick += Timer_ReadStatus_Tick;
+			foreach (Button button in new[] { Button_JogFWD, Button_JogREV, Button_RunFWD, Button_RunREV, Button_StopFree, Button_StopRamp, Button_Reset })
+			{
+				button.Click += Button_Control_Click;
+			}
+			Button_SetValue.Click += (sender, e) => WriteControlled(0x1000, (int)NumericUpDown_SetValue.Value);
+			foreach (ToolStripMenuItem item in new[] { ToolStripMenuItem_Toolbar, ToolStripMenuItem_Statusbar, ToolStripMenuItem_DriveList, ToolStripMenuItem_ParaList, ToolStripMenuItem_ControlBar, ToolStripMenuItem_RunStatus })
+			{
+				item.CheckedChanged += View_CheckedChanged;
+			}
+			ToolStripMenuItem_Exit.Click += (sender, e) => Close();
+			ToolStripMenuItem_UserGuide.Click += ToolStripMenuItem_UserGuide_Click;
+			ToolStripButton_Help.Click += ToolStripMenuItem_UserGuide_Click;
+			ToolStripMenuItem_Web.Click += ToolStripMenuItem_Web_Click;
+			Panel_Logo.Click += ToolStripMenuItem_Web_Click;
+			ToolStripMenuItem_About.Click += (sender, e) => Message($"{Text}\r\nVersion {GetType().Assembly.GetName().Version}");
+			ComboBox_ControlDriveAddress.SelectedIndex = 0;
 			AddDrive(0);
 			ShowCurrentDrive();
 		}
@@ -181,6 +206,7 @@ namespace IMCS
 			if (disposing && components != null)
 			{
 				components.Dispose();
+				SerialPort.Close();
 			}
 			base.Dispose(disposing);
 		}
@@ -237,6 +263,7 @@ namespace IMCS
 			ToolStripStatusLabel_OnOffLineImage.BackColor = online ? Color.Green : Color.Red;
 			ToolStripStatusLabel_OnOffLineImage.Image = online ? Resources.Online : Resources.Offline;
 			ShowCurrentDrive();
+			UpdateTimer();
 		}
 
 		private void Message(string text)
@@ -492,6 +519,133 @@ namespace IMCS
 				}
 			}
 			Message($"{parameters.Count - failed.Count} parameter(s) written." + (failed.Count > 0 ? " Not written: " + string.Join(", ", failed) : ""));
+		}
+
+		private void ToolStripMenuItem_MonitorPara_Click(object sender, EventArgs e)
+		{
+			List<Parameter> items = Parameter.StatusItems.ToList();
+			using (Form_MonitorPara form = new Form_MonitorPara())
+			{
+				foreach (Parameter item in items)
+				{
+					form.CheckedListBox_Items.Items.Add(item.Code + " " + item.Description, ListView_RunStatus.Items.ContainsKey(item.Code));
+				}
+				if (form.ShowDialog(this) != DialogResult.OK)
+				{
+					return;
+				}
+				ListView_RunStatus.Items.Clear();
+				foreach (int index in form.CheckedListBox_Items.CheckedIndices)
+				{
+					ListView_RunStatus.Items.Add(new ListViewItem(new[] { items[index].Code, items[index].Description, "" }) { Name = items[index].Code, Tag = items[index] });
+				}
+			}
+		}
+
+		private void ToolStripMenuItem_DeleteStatusItem_Click(object sender, EventArgs e)
+		{
+			if (ListView_RunStatus.SelectedItems.Count > 0)
+			{
+				ListView_RunStatus.SelectedItems[0].Remove();
+			}
+		}
+
+		private void ToolStripMenuItem_SetFlashSpeed_Click(object sender, EventArgs e)
+		{
+			string text = Form_Input.Ask(this, "Refresh Rate Setting", "Refresh interval in milliseconds:", Timer_ReadStatus.Interval.ToString());
+			if (text == null)
+			{
+				return;
+			}
+			if (!int.TryParse(text, out int interval) || interval <= 0)
+			{
+				Message("Enter the interval as a whole number of milliseconds above 0.");
+				return;
+			}
+			Timer_ReadStatus.Interval = interval;
+		}
+
+		private void UpdateTimer()
+		{
+			Timer_ReadStatus.Enabled = SerialPort.IsOpen && ComboBox_MonitorDrive1.SelectedIndex >= 0;
+		}
+
+		/// <summary>Reads the monitored items, the state (3000H) and the fault code (8000H) of the monitored inverter.</summary>
+		private void Timer_ReadStatus_Tick(object sender, EventArgs e)
+		{
+			int drive = int.Parse(ComboBox_MonitorDrive1.Text.Substring(1, 3));
+			try
+			{
+				foreach (ListViewItem item in ListView_RunStatus.Items)
+				{
+					Parameter parameter = (Parameter)item.Tag;
+					item.SubItems[2].Text = parameter.Format((short)Modbus.Read(drive, parameter.Address, 1)[0]);
+				}
+				int state = Modbus.Read(drive, 0x3000, 1)[0];
+				ToolStripStatusLabel_RunStopStatus.Text = state == 1 ? "Forward running" : state == 2 ? "Reverse running" : state == 3 ? "Stopped" : state.ToString();
+				int fault = Modbus.Read(drive, 0x8000, 1)[0];
+				ToolStripStatusLabel_AlarmText.Text = fault == 0 ? "" : $"Fault code: {fault}";
+			}
+			catch (Exception ex)
+			{
+				ToolStripStatusLabel_AlarmText.Text = ex.Message;
+			}
+		}
+
+		/// <summary>2000H control command: 1 forward run, 2 reverse run, 3 forward jog, 4 reverse jog, 5 coast to stop, 6 deceleration to stop, 7 fault reset.</summary>
+		private void Button_Control_Click(object sender, EventArgs e)
+		{
+			WriteControlled(0x2000, Array.IndexOf(new[] { Button_RunFWD, Button_RunREV, Button_JogFWD, Button_JogREV, Button_StopFree, Button_StopRamp, Button_Reset }, sender) + 1);
+		}
+
+		/// <summary>Writes to the controlled inverter; "【000】All" is broadcast address 0.</summary>
+		private void WriteControlled(int register, int value)
+		{
+			if (!SerialPort.IsOpen)
+			{
+				Message("Please go online first.");
+				return;
+			}
+			try
+			{
+				Modbus.Write(int.Parse(ComboBox_ControlDriveAddress.Text.Substring(1, 3)), register, value);
+			}
+			catch (Exception ex)
+			{
+				Message(ex.Message);
+			}
+		}
+
+		private void View_CheckedChanged(object sender, EventArgs e)
+		{
+			ToolStrip_Toolbar.Visible = ToolStripMenuItem_Toolbar.Checked;
+			StatusStrip_Statusbar.Visible = ToolStripMenuItem_Statusbar.Checked;
+			SplitContainer2.Panel1Collapsed = !ToolStripMenuItem_DriveList.Checked;
+			SplitContainer3.Panel1Collapsed = !ToolStripMenuItem_ParaList.Checked;
+			SplitContainer1.Panel2Collapsed = !ToolStripMenuItem_ControlBar.Checked;
+			SplitContainer3.Panel2Collapsed = !ToolStripMenuItem_RunStatus.Checked;
+		}
+
+		private void ToolStripMenuItem_UserGuide_Click(object sender, EventArgs e)
+		{
+			Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "KE300 User Manual.txt"));
+		}
+
+		private void ToolStripMenuItem_Web_Click(object sender, EventArgs e)
+		{
+			Start(ConfigurationManager.AppSettings["WebSite"]);
+		}
+
+		private void Start(string document)
+		{
+			try
+			{
+				Process.Start(document);
+			}
+			catch (Exception ex)
+			{
+				Message($"Cannot open {document}: {ex.Message}");
+			}
 		}
 	}
 }

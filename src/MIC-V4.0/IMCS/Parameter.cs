@@ -15,6 +15,7 @@ namespace IMCS
 		public static readonly List<Parameter> Table = Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ParameterTable.txt"));
 
 		public static IEnumerable<Parameter> FunctionCodes => Table.Where(p => p.Code.Contains("-"));
+		public static IEnumerable<Parameter> StatusItems => Table.Where(p => !p.Code.Contains("-"));
 
 		public string Group, Code, Description, Range;
 		public int Default, Attribute, Decimals;
