@@ -152,6 +152,7 @@ namespace IMCS
 		{
 			InitializeComponent();
 			Modbus = new Modbus(SerialPort);
+			ToolStripStatusLabel_CommsSetting.AutoSize = true;
 			ToolStripStatusLabel_CommsSetting.Text = string.Join(",", SerialPort.PortName, SerialPort.BaudRate, SerialPort.DataBits, SerialPort.Parity, SerialPort.StopBits);
 			ToolStripMenuItem_Comms.Click += ToolStripMenuItem_Comms_Click;
 			ToolStripButton_Comms.Click += ToolStripMenuItem_Comms_Click;
@@ -353,7 +354,7 @@ namespace IMCS
 		{
 			string name = $"[{CurrentDrive:000}]Inverter{CurrentDrive}";
 			ListView_CurrentDrive.Items[0].Text = name + (SerialPort.IsOpen && CurrentDrive != 0 ? ":Connected" : ":Disconnected");
-			ToolStripStatusLabel_CurrentDrive.Text = "Current Inverter: " + name;
+			ToolStripStatusLabel_CurrentDrive.Text = name;
 			ToolStripButton_RemoveDrive.Enabled = CurrentDrive != 0;
 			ToolStripMenuItem_RemoveDrive.Enabled = CurrentDrive != 0;
 		}
