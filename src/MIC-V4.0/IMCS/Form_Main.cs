@@ -319,8 +319,9 @@ namespace IMCS
 			}
 			if (address != 0)
 			{
-				ComboBox_ControlDriveAddress.Items.Add($"【{address:000}】Inverter{address}");
-				ComboBox_MonitorDrive1.Items.Add($"【{address:000}】Inverter{address}");
+				string item = $"【{address:000}】Inverter{address}";
+				ComboBox_ControlDriveAddress.Items.Add(item);
+				ComboBox_MonitorDrive1.Items.Add(item);
 			}
 			TreeView_DriveList.Nodes[0].Text = $"Connected Inverter【{Drives.Count - 1}】";
 			TreeView_DriveList.Nodes[0].Expand();
@@ -328,8 +329,9 @@ namespace IMCS
 
 		private void ToolStripMenuItem_RemoveDrive_Click(object sender, EventArgs e)
 		{
-			ComboBox_ControlDriveAddress.Items.Remove($"【{CurrentDrive:000}】Inverter{CurrentDrive}");
-			ComboBox_MonitorDrive1.Items.Remove($"【{CurrentDrive:000}】Inverter{CurrentDrive}");
+			string item = $"【{CurrentDrive:000}】Inverter{CurrentDrive}";
+			ComboBox_ControlDriveAddress.Items.Remove(item);
+			ComboBox_MonitorDrive1.Items.Remove(item);
 			TreeView_DriveList.Nodes[0].Nodes.RemoveByKey(CurrentDrive.ToString());
 			Drives.Remove(CurrentDrive);
 			TreeView_DriveList.Nodes[0].Text = $"Connected Inverter【{Drives.Count - 1}】";
@@ -446,11 +448,12 @@ namespace IMCS
 
 		private bool FoundOnline()
 		{
-			if (!SerialPort.IsOpen || CurrentDrive == 0)
+			bool found = SerialPort.IsOpen && CurrentDrive != 0;
+			if (!found)
 			{
 				Message("Please go online and select a found inverter first.");
 			}
-			return SerialPort.IsOpen && CurrentDrive != 0;
+			return found;
 		}
 
 		/// <summary>A .KE300 file: one line a parameter, "code,raw value".</summary>
