@@ -139,13 +139,15 @@ namespace IMCS
 		{
 			using (var form = Dialogs.Found())
 			{
-				Dialogs.Select(form, 2, null);
+				Dialogs.Select(form, 1, null);
 				form.ToolStripButton_RemoveDrive.PerformClick();
 				Assert.Equal("Connected Inverter【1】", form.TreeView_DriveList.Nodes[0].Text);
-				Assert.Null(form.TreeView_DriveList.Nodes[0].Nodes["2"]);
-				Assert.DoesNotContain("【002】Inverter2", form.ComboBox_ControlDriveAddress.Items.Cast<object>());
-				Assert.DoesNotContain("【002】Inverter2", form.ComboBox_MonitorDrive1.Items.Cast<object>());
+				Assert.Null(form.TreeView_DriveList.Nodes[0].Nodes["1"]);
+				Assert.DoesNotContain("【001】Inverter1", form.ComboBox_ControlDriveAddress.Items.Cast<object>());
+				Assert.DoesNotContain("【001】Inverter1", form.ComboBox_MonitorDrive1.Items.Cast<object>());
 				Assert.Equal("[000]Inverter0:Disconnected", form.ListView_CurrentDrive.Items[0].Text);
+				Assert.Empty(Dialogs.Answer(() => Dialogs.Select(form, 2)));
+				Assert.Equal(7, form.ListView_Parameters.Items.Count);
 			}
 		}
 

@@ -332,8 +332,8 @@ namespace IMCS
 			string item = $"【{CurrentDrive:000}】Inverter{CurrentDrive}";
 			ComboBox_ControlDriveAddress.Items.Remove(item);
 			ComboBox_MonitorDrive1.Items.Remove(item);
-			TreeView_DriveList.Nodes[0].Nodes.RemoveByKey(CurrentDrive.ToString());
 			Drives.Remove(CurrentDrive);
+			TreeView_DriveList.Nodes[0].Nodes.RemoveByKey(CurrentDrive.ToString());
 			TreeView_DriveList.Nodes[0].Text = $"Connected Inverter【{Drives.Count - 1}】";
 			CurrentDrive = 0;
 			CurrentGroup = null;
