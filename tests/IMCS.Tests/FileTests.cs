@@ -22,6 +22,8 @@ namespace IMCS
 				new Modbus(form.SerialPort).Write(1, 0x0A, 6000);
 				new Modbus(form.SerialPort).Write(1, 0x0105, 1450);
 				Dialogs.Select(form, 1);
+				form.SaveFileDialog.FileName = "/proc/" + Path.GetFileName(Dialogs.NewFile());
+				Assert.Contains(form.SaveFileDialog.FileName, Dialogs.Answer(form.ToolStripButton_Upload.PerformClick, Dialogs.Accept, Dialogs.Accept).Last());
 				form.SaveFileDialog.FileName = Dialogs.NewFile();
 				Dialogs.Answer(form.ToolStripButton_Upload.PerformClick, Dialogs.Accept, Dialogs.Accept);
 				string[] lines = File.ReadAllLines(form.SaveFileDialog.FileName);

@@ -475,7 +475,14 @@ namespace IMCS
 			ListGroup(false);
 			if (SaveFileDialog.ShowDialog(this) == DialogResult.OK)
 			{
-				File.WriteAllLines(SaveFileDialog.FileName, Parameter.FunctionCodes.Select(p => p.Code + "," + Value(p)));
+				try
+				{
+					File.WriteAllLines(SaveFileDialog.FileName, Parameter.FunctionCodes.Select(p => p.Code + "," + Value(p)));
+				}
+				catch (Exception ex)
+				{
+					Message(ex.Message);
+				}
 			}
 		}
 
