@@ -3,8 +3,6 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO.Ports;
 using System.Windows.Forms;
-using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 using IMCS.My.Resources;
 
 namespace IMCS
