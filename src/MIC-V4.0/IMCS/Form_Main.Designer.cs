@@ -13,7 +13,7 @@ namespace IMCS
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			ListViewItem value = new ListViewItem("[000]Inverter0:Disconnected", 0);
+			ListViewItem listViewItem = new ListViewItem("[000]Inverter0:Disconnected", 0);
 			ComponentResourceManager resources = new ComponentResourceManager(typeof(Form_Main));
 			TreeNode treeNode = new TreeNode("Connected Inverter【0】", -2, -2);
 			MenuStrip_Main = new MenuStrip();
@@ -493,7 +493,7 @@ namespace IMCS
 			ListView_CurrentDrive.Dock = DockStyle.Top;
 			ListView_CurrentDrive.Font = new System.Drawing.Font("Microsoft Sans Serif", 12f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
 			ListView_CurrentDrive.HeaderStyle = ColumnHeaderStyle.None;
-			ListView_CurrentDrive.Items.AddRange(new ListViewItem[1] { value });
+			ListView_CurrentDrive.Items.AddRange(new ListViewItem[1] { listViewItem });
 			ListView_CurrentDrive.LabelWrap = false;
 			ListView_CurrentDrive.Location = new System.Drawing.Point(5, 5);
 			ListView_CurrentDrive.Margin = new System.Windows.Forms.Padding(2);
